@@ -153,7 +153,8 @@ namespace LANNOLOR.MU.toolSelectParallel
 				IFeatureSelection pFeatSelc = (IFeatureSelection)pLine;
 
 				// If no parallel links were found, the total is still null here.
-				pFeatSelc.SelectionSet = pTotalNetSel;
+				if(pTotalNetSel!=null)
+					pFeatSelc.SelectionSet = pTotalNetSel;
 
 				pFeatSelc.SelectionChanged ();
 

@@ -1,5 +1,5 @@
-// Stand-in for ArcGIS ArcObjects, which no registry serves: a folder's CSV files as feature classes in
-// DataTables, layers on them and a map that draws nothing.
+// Stand-in for ArcGIS ArcObjects, which no registry serves: a folder's CSV files as
+// feature classes, layers on them and a map that draws nothing.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -81,7 +81,7 @@ namespace ESRI.ArcGIS.Geodatabase
         }
     }
 
-    // A recycling cursor: it hands back itself as the feature, on the row it stands at.
+    // A recycling cursor: it is itself the feature at its row.
     class FeatureCursor : IFeatureCursor, IFeature
     {
         private readonly System.Collections.IEnumerator mRows;
@@ -117,7 +117,8 @@ namespace ESRI.ArcGIS.Carto
     {
         public FeatureLayer(IFeatureClass featureClass) { FeatureClass = featureClass; }
         public IFeatureClass FeatureClass { get; private set; }
-        public ISelectionSet SelectionSet { get; set; }
+        private ISelectionSet mSelectionSet;
+        public ISelectionSet SelectionSet { get { return mSelectionSet; } set { mSelectionSet = value ?? throw new ArgumentNullException(); } }
         public void SelectionChanged() { }
     }
 
@@ -135,7 +136,7 @@ namespace ESRI.ArcGIS.Carto
         public void ClearSelection()
         {
             foreach (FeatureLayer layer in Layers)
-                layer.SelectionSet = null;
+                layer.SelectionSet = new SelectionSet(new DataRow[0]);
         }
 
         public void Refresh() { }

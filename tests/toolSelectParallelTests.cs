@@ -9,7 +9,7 @@ public class toolSelectParallelTests
 {
     private bool mBoxShown = false;
 
-    // Runs the example's host on the tables (name, text, ...) in a fresh folder, closing any message box.
+    // Runs the example on tables (name, text, ...) in a new folder, closing any message box.
     private string[] Run(string network, params string[] tables)
     {
         string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
