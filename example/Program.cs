@@ -34,7 +34,7 @@ namespace LANNOLOR.MU.toolSelectParallel
 
             return pMap.Layers.Cast<FeatureLayer>().Select(l => l.FeatureClass.AliasName + ":" + string.Concat(
                 ((FeatureClass)l.FeatureClass).Table.Rows.Cast<DataRow>()
-                .Where(r => l.SelectionSet != null && ((SelectionSet)l.SelectionSet).Contains(r))
+                .Where(r => ((SelectionSet)l.SelectionSet).Contains(r))
                 .Select(r => " " + r["MUID"]))).ToArray();
         }
     }

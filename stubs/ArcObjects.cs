@@ -117,7 +117,7 @@ namespace ESRI.ArcGIS.Carto
     {
         public FeatureLayer(IFeatureClass featureClass) { FeatureClass = featureClass; }
         public IFeatureClass FeatureClass { get; private set; }
-        private ISelectionSet mSelectionSet;
+        private ISelectionSet mSelectionSet = new SelectionSet(new DataRow[0]);
         public ISelectionSet SelectionSet { get { return mSelectionSet; } set { mSelectionSet = value ?? throw new ArgumentNullException(); } }
         public void SelectionChanged() { }
     }
