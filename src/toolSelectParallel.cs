@@ -10,7 +10,7 @@ using ESRI.ArcGIS.Geodatabase;
 namespace LANNOLOR.MU.toolSelectParallel
 {
     [Guid("3E26D10C-61A8-442c-A0B3-D5416CCC7169")]
-    [ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None)]
+    [ClassInterface(ClassInterfaceType.None)]
     public class toolSelectParallel : ESRI.ArcGIS.SystemUI.ICommand 
     {
         #region Class Members
