@@ -140,11 +140,9 @@ namespace LANNOLOR.MU.toolSelectParallel
 							pTotalNetSel=pSel;
 						else
 						{
-							ISelectionSet c;
 							// Unions the new matches into the running total; each parallel pair is
 							// found twice, once from each link, and the union drops duplicates.
-							pSel.Combine (pTotalNetSel,esriSetOperation.esriSetUnion,out c);							
-							pTotalNetSel=c;
+							pSel.Combine (pTotalNetSel,esriSetOperation.esriSetUnion,out pTotalNetSel);							
 						}
 					}
 
