@@ -109,7 +109,7 @@ namespace LANNOLOR.MU.toolSelectParallel
 
                 ISelectionSet pTotalNetSel =null;
 				int counter=0;
-				int counter2=0;
+				int foundCounter=0;
 
                 while (pFeat != null)
                 {
@@ -133,8 +133,8 @@ namespace LANNOLOR.MU.toolSelectParallel
 					ISelectionSet pSel = pLineClass.Select(pFilter, esriSelectionType.esriSelectionTypeHybrid, esriSelectionOption.esriSelectionOptionNormal, mWorkSpace);
 					if(pSel.Count>0)
 					{
-						counter2++;
-						pWaitForm.Foundlbl.Text=counter2.ToString();
+						foundCounter++;
+						pWaitForm.Foundlbl.Text=foundCounter.ToString();
 						
 						if(pTotalNetSel==null)
 							pTotalNetSel=pSel;
