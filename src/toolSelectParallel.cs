@@ -33,7 +33,7 @@ namespace LANNOLOR.MU.toolSelectParallel
             IFeatureLayer pLine = null;
 
             UID pUid = new UIDClass();
-            // Limits the layer enumeration to feature layers.
+            // Limits the layer enumeration to data layers (IDataLayer).
             pUid.Value = "{6CA416B1-E160-11D2-9F4E-00C04F6BC78E}";
 
             string Net = mMuHook.CurrentNetwork;
